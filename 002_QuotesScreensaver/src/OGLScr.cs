@@ -103,25 +103,25 @@ namespace QuotesScreensaver
                 boxes[i] = new moveBox(_winWidth, _winHeight, i+1);
             }
 
-            Tao.Glut.Glut.glutInit();
-            Tao.Glut.Glut.glutInitDisplayMode(Tao.Glut.Glut.GLUT_RGB | Tao.Glut.Glut.GLUT_DOUBLE);
-            Tao.Glut.Glut.glutInitWindowSize(_winWidth, _winHeight);
-            Tao.Glut.Glut.glutInitWindowPosition(100, 100);
-            Tao.Glut.Glut.glutCreateWindow("Quotes Screensaver");
-            Tao.Glut.Glut.glutFullScreen();
+            Tao.FreeGlut.Glut.glutInit();
+            Tao.FreeGlut.Glut.glutInitDisplayMode(Tao.FreeGlut.Glut.GLUT_RGB | Tao.FreeGlut.Glut.GLUT_DOUBLE);
+            Tao.FreeGlut.Glut.glutInitWindowSize(_winWidth, _winHeight);
+            Tao.FreeGlut.Glut.glutInitWindowPosition(100, 100);
+            Tao.FreeGlut.Glut.glutCreateWindow("Quotes Screensaver");
+            Tao.FreeGlut.Glut.glutFullScreen();
 
             // Init issues GL calls, so it runs only after glutCreateWindow has made a context
             // current.
             Init();
 
 
-            Tao.Glut.Glut.glutDisplayFunc(new Tao.Glut.Glut.DisplayCallback(Display));
-            Tao.Glut.Glut.glutReshapeFunc(new Tao.Glut.Glut.ReshapeCallback(Reshape));
-            Tao.Glut.Glut.glutKeyboardFunc(new Tao.Glut.Glut.KeyboardCallback(Keyboard));
-            Tao.Glut.Glut.glutMouseFunc(new Tao.Glut.Glut.MouseCallback(MouseCallback));
-            Tao.Glut.Glut.glutIdleFunc(new Tao.Glut.Glut.IdleCallback(Idle));
+            Tao.FreeGlut.Glut.glutDisplayFunc(new Tao.FreeGlut.Glut.DisplayCallback(Display));
+            Tao.FreeGlut.Glut.glutReshapeFunc(new Tao.FreeGlut.Glut.ReshapeCallback(Reshape));
+            Tao.FreeGlut.Glut.glutKeyboardFunc(new Tao.FreeGlut.Glut.KeyboardCallback(Keyboard));
+            Tao.FreeGlut.Glut.glutMouseFunc(new Tao.FreeGlut.Glut.MouseCallback(MouseCallback));
+            Tao.FreeGlut.Glut.glutIdleFunc(new Tao.FreeGlut.Glut.IdleCallback(Idle));
 
-            Tao.Glut.Glut.glutMainLoop();        
+            Tao.FreeGlut.Glut.glutMainLoop();        
         }
 
         /// <summary>
@@ -233,7 +233,7 @@ namespace QuotesScreensaver
                         if(cx > max) max = cx;
                         cx = 0;
                     } 
-                    else cx += Tao.Glut.Glut.glutBitmapWidth(Tao.Glut.Glut.GLUT_BITMAP_HELVETICA_18, c);
+                    else cx += Tao.FreeGlut.Glut.glutBitmapWidth(Tao.FreeGlut.Glut.GLUT_BITMAP_HELVETICA_18, c);
                 }
                 if(cx > max) max = cx;
 
@@ -244,7 +244,7 @@ namespace QuotesScreensaver
                     for (int a = 0; a < currentQuote.GetAuthor().Length; a++)
                     {
                         char c = currentQuote.GetAuthor()[a];
-                        cx += Tao.Glut.Glut.glutBitmapWidth(Tao.Glut.Glut.GLUT_BITMAP_HELVETICA_18, c);
+                        cx += Tao.FreeGlut.Glut.glutBitmapWidth(Tao.FreeGlut.Glut.GLUT_BITMAP_HELVETICA_18, c);
                     }
                     if(cx > max) max = cx;
                 }
@@ -283,7 +283,7 @@ namespace QuotesScreensaver
                     yLines += 20;
                     Tao.OpenGl.Gl.glRasterPos2d(xQuote, yQuote + yLines);
                     x=0;
-                } else Tao.Glut.Glut.glutBitmapCharacter(Tao.Glut.Glut.GLUT_BITMAP_HELVETICA_18, c);
+                } else Tao.FreeGlut.Glut.glutBitmapCharacter(Tao.FreeGlut.Glut.GLUT_BITMAP_HELVETICA_18, c);
             }
 
             // The author line is drawn 40 pixels below the quote, matching the offset used when
@@ -293,11 +293,11 @@ namespace QuotesScreensaver
             for (int a = 0; a < currentQuote.GetAuthor().Length; a++)
             {
                 char c = currentQuote.GetAuthor()[a];
-                Tao.Glut.Glut.glutBitmapCharacter(Tao.Glut.Glut.GLUT_BITMAP_HELVETICA_18, c);
+                Tao.FreeGlut.Glut.glutBitmapCharacter(Tao.FreeGlut.Glut.GLUT_BITMAP_HELVETICA_18, c);
             }
             
             Tao.OpenGl.Gl.glPopMatrix();
-            Tao.Glut.Glut.glutSwapBuffers();
+            Tao.FreeGlut.Glut.glutSwapBuffers();
         }
 
         /// <summary>
@@ -367,16 +367,16 @@ namespace QuotesScreensaver
 
         static void MouseCallback(int button, int state, int x, int y)
         {
-            if (state == Tao.Glut.Glut.GLUT_DOWN)
+            if (state == Tao.FreeGlut.Glut.GLUT_DOWN)
             {
                 switch (button)
                 {
-                    case Tao.Glut.Glut.GLUT_LEFT_BUTTON:
+                    case Tao.FreeGlut.Glut.GLUT_LEFT_BUTTON:
                         Environment.Exit(0);
                         break;
-                    case Tao.Glut.Glut.GLUT_MIDDLE_BUTTON:
+                    case Tao.FreeGlut.Glut.GLUT_MIDDLE_BUTTON:
                         break;
-                    case Tao.Glut.Glut.GLUT_RIGHT_BUTTON:
+                    case Tao.FreeGlut.Glut.GLUT_RIGHT_BUTTON:
                         break;
                 }
             }
@@ -394,7 +394,7 @@ namespace QuotesScreensaver
                 boxes[i].y = boxes[i].y + speed;
                 if(boxes[i].y > _winHeight) boxes[i] = new moveBox(_winWidth, _winHeight, i+1);
             }
-            Tao.Glut.Glut.glutPostRedisplay();
+            Tao.FreeGlut.Glut.glutPostRedisplay();
         }
     }
 }
