@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
-# Builds all parts and the tests, then runs the tests on Xvfb against a throw-away per-user and
-# machine registry (HOME and MONO_REGISTRY_PATH).
+# Builds all three parts and the tests, then runs the tests on Xvfb with a window manager
+# (minimising needs one), against a throw-away per-user and machine registry (HOME and
+# MONO_REGISTRY_PATH) that the installer's stand-in sets up.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 dotnet build Quotes.sln -c Release
@@ -8,4 +9,5 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 HOME=$(mktemp -d)
 MONO_REGISTRY_PATH=$(mktemp -d)
 export HOME MONO_REGISTRY_PATH
-xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Release/net48/Tests.dll -noappdomain "$@"
+sh stubs/install-quotes-registry.sh
+xvfb-run -a -s "-screen 0 1280x1024x24" sh -c 'openbox & sleep 1; mono "$0" tests/bin/Release/net48/Tests.dll -noappdomain "$@"' "$runner" "$@"
