@@ -168,6 +168,7 @@ namespace Tests {
             Run(ui, q => {
                 Click(q, "addAQuoteToolStripMenuItem");
                 Assert.Equal("Well begun is half done.|Aristotle|Quote From Philosophy", Text(q, "QuoteLabel") + "|" + Text(q, "AuthorLabel") + "|" + Text(q, "SetBox"));
+                Assert.False(Item(q, "modifyToolStripMenuItem").Enabled, "Modify would edit the quote shown before the added one");
                 Click(q, "addAQuoteToolStripMenuItem");
                 Click(q, "NextQuote");
                 shown = Text(q, "QuoteLabel") + "|" + Text(q, "AuthorLabel") + "|" + Text(q, "SetBox").Substring(11);
@@ -225,7 +226,7 @@ namespace Tests {
         }
 
         [Fact]
-        public void PopupAfterDelayArmsAndDisarmsTheTimer() {
+        public void PopupAfterDelayPopsANewQuoteEveryDelay() {
             Saved();
             Ui.WaitFor(() => DateTime.Now.Second < 58);
             Ui ui = new Ui().Fill("5").Press("Cancel");
@@ -233,6 +234,12 @@ namespace Tests {
                 Timer timer = (Timer)Ui.Get(q, "mainFormTimer");
                 Click(q, "changeQuoteAfterDelayToolStripMenuItem");
                 Assert.True(timer.Enabled);
+                Assert.Equal((DateTime.Now.Minute + 5) % 60, Ui.Get(q, "minuteDelay"));
+                Click(q, "HideButton");
+                Ui.Set(q, "minuteDelay", DateTime.Now.Minute);
+                Ui.Set(q, "secondDelay", DateTime.Now.Second);
+                Ui.Call(q, "mainFormTimer_Tick", null, EventArgs.Empty);
+                Assert.True(q.Visible, "no pop-up when the delay was up");
                 Assert.Equal((DateTime.Now.Minute + 5) % 60, Ui.Get(q, "minuteDelay"));
                 Click(q, "changeQuoteAfterDelayToolStripMenuItem");
                 Assert.False(timer.Enabled);

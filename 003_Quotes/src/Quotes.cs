@@ -766,7 +766,7 @@ namespace Quotes {
                     GetFileInformationtoolStripMenuItem.Enabled = true;
                     saveQuotesStripMenuItem.Enabled = true;
                     saveAsToolStripMenuItem.Enabled = true;
-                    modifyToolStripMenuItem.Enabled = true;
+                    modifyToolStripMenuItem.Enabled = false;
                     mergeToolStripMenuItem.Enabled = false;
                     this.Visible = true;
                     ShowInTaskbar = true;
@@ -949,7 +949,7 @@ namespace Quotes {
             //Handle new quote popping up
             if (changeQuoteAfterDelayToolStripMenuItem.Checked &&
                 DateTime.Now.Minute == minuteDelay &&
-                DateTime.Now.Second < secondDelay) {
+                DateTime.Now.Second >= secondDelay) {
                 myQuote = myQuotes.RandomSelect();
                 UpdateForm();
                 // Re-arms from the current time so the next pop-up is a full delay after this one.
