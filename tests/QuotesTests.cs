@@ -106,17 +106,19 @@ namespace Tests {
         public void HideShowAndMinimiseMoveTheWindowToTheTray() {
             Saved();
             Run(new Ui(), q => {
+                object quotes = Ui.Get(q, "myQuotes");
                 Click(q, "HideButton");
-                Assert.False(q.Visible);
+                Assert.False(q.Visible || Ui.OnScreen(q));
                 Ui.Call(q, "SystemTrayIcon_MouseDoubleClick", null, null);
-                Assert.True(q.Visible && q.ShowInTaskbar);
+                Assert.True(q.Visible && q.ShowInTaskbar && Ui.OnScreen(q));
                 Ui.Call(q, "SystemTrayIcon_MouseDoubleClick", null, null);
-                Assert.False(q.Visible);
+                Assert.False(q.Visible || Ui.OnScreen(q));
                 Click(q, "ShowMainWindow");
-                Assert.True(q.Visible);
+                Assert.True(q.Visible && Ui.OnScreen(q));
                 q.WindowState = FormWindowState.Minimized;
-                Assert.True(Ui.WaitFor(() => !q.Visible), "minimising did not hide the window");
+                Assert.True(Ui.WaitFor(() => !q.Visible && !Ui.OnScreen(q)), "minimising did not hide the window");
                 Assert.Equal(FormWindowState.Normal, q.WindowState);
+                Assert.Same(quotes, Ui.Get(q, "myQuotes"));
                 Item(q, "showWhenResumingToolStripMenuItem").Checked = true;
                 Click(q, "exitToolStripMenuItem");
             });

@@ -93,6 +93,12 @@ namespace Tests {
             Assert.Empty(answers);
         }
 
+        /// <summary>Whether the window is on screen, as the X server has it (Mono's XplatUI).</summary>
+        public static bool OnScreen(Form form) {
+            Type xplatui = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+            return (bool)xplatui.GetMethod("IsVisible", Any).Invoke(null, new object[] { form.Handle });
+        }
+
         /// <summary>Lets the program run (its own timers included) until the condition holds, at most 5 s.</summary>
         public static bool WaitFor(Func<bool> condition) {
             DateTime end = DateTime.Now.AddSeconds(5);

@@ -10,10 +10,9 @@ namespace Quotes {
         static void Main() {
             Application.EnableVisualStyles();
             Quotes quotes = new Quotes();
-            // Load always ends in UpdateForm, which sets ShowInTaskbar. Under Mono that change
-            // recreates the window and raises Load once more while the first Load still runs,
-            // so the first-run questions would come twice; setting it before the first show
-            // leaves nothing for UpdateForm to change.
+            // Load ends in UpdateForm, which sets ShowInTaskbar. Under Mono that change recreates
+            // the window while it is still being created, and the half-made window is painted
+            // after it closes; set before the first show, it leaves UpdateForm nothing to change.
             quotes.ShowInTaskbar = true;
             Application.Run(quotes);
         }

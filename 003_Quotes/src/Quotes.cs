@@ -21,6 +21,7 @@ namespace Quotes {
         int minuteDelay;
         int delayTime = 59; //one minute is standard delay
         int secondDelay;
+        bool loaded;
 
         //The component container
         private System.ComponentModel.IContainer components = null;
@@ -440,6 +441,10 @@ namespace Quotes {
         /// Settings must load first because they supply the file name that is opened next.
         /// </summary>
         private void Quotes_Load(object sender, EventArgs e) { //Event: Loading
+            // Windows raises Load once; Mono raises it again each time the window handle is
+            // recreated, as a ShowInTaskbar change does, which would reload the file from disk.
+            if (loaded) return;
+            loaded = true;
             LoadSettings(); //Load settings file
             
             try { //To refresh, try loading new file (NOTE: Could be different from what is saved) 
@@ -545,8 +550,8 @@ namespace Quotes {
         private void SystemTrayIcon_MouseDoubleClick(object sender, MouseEventArgs e) {
             //Toggle the main form's visibility from the systray
             if (this.Visible) {
-                this.Visible = false;
                 ShowInTaskbar = false;
+                this.Visible = false;
             } else {
                 this.Visible = true;
                 ShowInTaskbar = true;
@@ -557,8 +562,10 @@ namespace Quotes {
         }
 
         private void HideButton_Click(object sender, EventArgs e) {
-            this.Visible = false;
+            // ShowInTaskbar goes first here and in the other hide paths: under Mono its change
+            // recreates the window, and recreates it shown.
             ShowInTaskbar = false;
+            this.Visible = false;
         }
         
         private void OptionsButton_Click(object sender, EventArgs e) {
@@ -963,8 +970,8 @@ namespace Quotes {
             if (WindowState == FormWindowState.Minimized) {
                 WindowState = FormWindowState.Normal;
                 TopMost = true;
-                this.Visible = false;
                 ShowInTaskbar = false;
+                this.Visible = false;
             }
         }
 
