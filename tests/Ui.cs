@@ -10,9 +10,9 @@ using Xunit;
 namespace Tests {
     /// <summary>
     /// Plays the user of a program started through its own Main on this thread: one timer answers
-    /// each modal dialog with the next queued answer (an unexpected one is cancelled and fails the test), another
-    /// runs the script once the main window is up and no dialog is open. Seen keeps every dialog
-    /// as "caption: text", or for the program's own dialogs "caption: field|field".
+    /// each modal dialog with the next queued answer (an unexpected one is cancelled and fails the
+    /// test), another runs the script once the main window is up and no dialog is open. Seen keeps
+    /// every dialog as "caption: text", or for the program's own dialogs "caption: field|field".
     /// </summary>
     class Ui {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
