@@ -107,10 +107,9 @@ namespace Tests {
 
         [Fact]
         public void TheBuiltScreensaverKeepsDrawingUntilItIsEnded() {
-            string dir = Ui.Dir;
-            string config = Path.GetFileName(Path.GetDirectoryName(dir.TrimEnd('/')));
+            string config = Path.GetFileName(Path.GetDirectoryName(Ui.Dir));
             ProcessStartInfo start = new ProcessStartInfo("mono", "QuotesScreensaver.exe /s");
-            start.WorkingDirectory = Path.GetFullPath(Path.Combine(dir, "../../../../002_QuotesScreensaver/bin", config, "net48"));
+            start.WorkingDirectory = Path.GetFullPath(Path.Combine(Ui.Dir, "../../../../002_QuotesScreensaver/bin", config, "net48"));
             start.UseShellExecute = false;
             start.RedirectStandardError = true;
             Process saver = Process.Start(start);
