@@ -71,6 +71,24 @@ namespace Tests {
         }
 
         [Fact]
+        public void RandomSelectAfterDeletingDownToOneAndAddingAgainReturns() {
+            QuoteDB db = new QuoteDB(10);
+            db.AddQuote("s1", "a1", "q1");
+            db.AddQuote("s2", "a2", "q2");
+            db.RandomSelect();
+            db.DeleteQuote();
+            Quote left = db.RandomSelect();
+            Quote added = db.AddQuote("s3", "a3", "q3");
+            Quote next = null;
+            System.Threading.Thread t = new System.Threading.Thread(() => next = db.RandomSelect());
+            t.IsBackground = true;
+            t.Start();
+            Assert.True(t.Join(5000), "RandomSelect did not return");
+            Assert.Same(added, next);
+            Assert.NotSame(left, next);
+        }
+
+        [Fact]
         public void AddModifyAndDeleteActOnTheirSlots() {
             QuoteDB db = new QuoteDB(3);
             db.AddQuote("s1", "a1", "q1");

@@ -160,9 +160,10 @@ namespace QuoteLib
 				return null;
 			
 			// With a single quote the loop below could never find an index different from the
-			// current one, so it returns that quote directly.
+			// current one, so it returns that quote directly and empties the seen list.
 			if(numQuotes == 1)
 			{
+				quotesAlreadySeenIndex = 0;
 				for(int i = 0; i < quotes.Length; i++)
 				{
 					if(quotes[i] != null)
