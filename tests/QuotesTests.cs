@@ -105,8 +105,10 @@ namespace Tests {
         [Fact]
         public void HideShowAndMinimiseMoveTheWindowToTheTray() {
             Saved();
+            NotifyIcon icon = null;
             Run(new Ui(), q => {
                 object quotes = Ui.Get(q, "myQuotes");
+                icon = (NotifyIcon)Ui.Get(q, "SystemTrayIcon");
                 Click(q, "HideButton");
                 Assert.False(q.Visible || Ui.OnScreen(q));
                 Ui.Call(q, "SystemTrayIcon_MouseDoubleClick", null, null);
@@ -123,6 +125,7 @@ namespace Tests {
                 Click(q, "exitToolStripMenuItem");
             });
             Assert.Equal("True", Setting("ShowOnResume"));
+            Assert.False(icon.Visible, "the tray icon is still shown after Exit");
         }
 
         [Fact]

@@ -63,6 +63,8 @@ namespace Quotes {
         #region System generated code
         protected override void Dispose(bool disposing) {
             if (disposing && (components != null)) {
+                // Under Mono a tray icon still shown here is removed again by its finalizer, which can hang shutdown.
+                SystemTrayIcon.Visible = false;
                 components.Dispose();
             }
             base.Dispose(disposing);
