@@ -27,14 +27,14 @@ namespace Tests {
         [Fact]
         public void SavedFileLoadsBackWithTheSameQuotes() {
             QuoteDB db = QuoteDB.LoadXml(Sample);
-            db.AddQuote("Added", "Someone", "A quote with <markup> & more");
+            db.AddQuote("Added", "Someone", "A quote with <markup> & more, caf\u00e9 \u201cquoted\u201d");
             string file = TempFile();
             db.SaveXml(file);
 
             QuoteDB loaded = QuoteDB.LoadXml(file);
             Assert.Equal(7, loaded.GetNoOfQuotes());
             Assert.Equal(All(db), All(loaded));
-            Assert.Contains("Added|A quote with <markup> & more|Someone", All(loaded));
+            Assert.Contains("Added|A quote with <markup> & more, caf\u00e9 \u201cquoted\u201d|Someone", All(loaded));
         }
 
         [Fact]

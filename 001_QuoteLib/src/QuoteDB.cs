@@ -97,7 +97,7 @@ namespace QuoteLib
 			
 			try
 			{
-				xmlWriter = new XmlTextWriter(filename,Encoding.ASCII);
+				xmlWriter = new XmlTextWriter(filename,Encoding.UTF8);
 				xmlWriter.Formatting = Formatting.Indented;
 				
 				xmlWriter.WriteStartDocument();
