@@ -74,12 +74,16 @@ namespace Tests {
 
         [Fact]
         public void FirstRunWithNoFileOpenedOffersNoFileJobs() {
-            Ui ui = new Ui().Press("OK").Press("No").Press("Cancel").Press("OK").Press("OK");
+            Ui ui = new Ui().Press("OK").Press("No").Press("Cancel").Press("OK").Press("OK").Fill("1");
             Run(ui, q => {
                 Assert.StartsWith("There is no quotes file loaded.", Text(q, "QuoteLabel"));
                 Assert.False(Item(q, "addAQuoteToolStripMenuItem").Enabled);
                 Assert.False(Item(q, "saveQuotesStripMenuItem").Enabled);
                 Ui.Call(q, "addAQuoteToolStripMenuItem_Click", null, EventArgs.Empty);
+                Click(q, "changeQuoteAfterDelayToolStripMenuItem");
+                Ui.Set(q, "minuteDelay", DateTime.Now.Minute);
+                Ui.Set(q, "secondDelay", 0);
+                Ui.Call(q, "mainFormTimer_Tick", null, EventArgs.Empty);
                 Click(q, "Quit");
             });
             Assert.Equal("Quotes Error: Unable to add quote to quotes file.  Unknown error.", ui.Seen[4]);
@@ -204,7 +208,7 @@ namespace Tests {
             Ui ui = new Ui().Press("OK").File(bad).Press("OK")
                 .File(other).Press("No").Press("OK")
                 .File(file).Press("OK").Press("OK")
-                .Press("OK").Press("Cancel")
+                .File(Path.Combine(bad, "new.xml")).Press("OK").Press("OK").Press("OK").Press("Cancel")
                 .Press("OK").File(created).Press("OK");
             Run(ui, q => {
                 string shown = Text(q, "QuoteLabel");
@@ -213,6 +217,7 @@ namespace Tests {
                 Click(q, "saveAsToolStripMenuItem");
                 Click(q, "saveQuotesStripMenuItem");
                 Click(q, "mergeToolStripMenuItem");
+                Click(q, "newFileToolStripMenuItem");
                 Click(q, "GetFileInformationtoolStripMenuItem");
                 Click(q, "newFileToolStripMenuItem");
                 Click(q, "newFileToolStripMenuItem");
@@ -223,8 +228,8 @@ namespace Tests {
             Assert.Equal("Quotes Error: Error opening file.", ui.Seen[2]);
             Assert.Equal("Quotes Question: Are you sure you want to save the current quotes file '" + other + "'?", ui.Seen[4]);
             Assert.Equal("Quotes Information: Save cancelled.", ui.Seen[5]);
-            Assert.Equal("Quotes Information: There are 12 quotes, over 3 categories, from 5 authors in the current quotes file.", ui.Seen[8]);
-            Assert.Equal("Quotes Information: There are no quotes in the current quotes file.", ui.Seen[13]);
+            Assert.Equal("Quotes Information: There are 12 quotes, over 3 categories, from 5 authors in the current quotes file.", ui.Seen[11]);
+            Assert.Equal("Quotes Information: There are no quotes in the current quotes file.", ui.Seen[16]);
             Assert.Equal(6, Count(other));
             Assert.Equal(0, Count(created));
             Assert.Equal(created, Setting("LoadFile"));

@@ -682,13 +682,17 @@ namespace Quotes {
         }
 
         /// <summary>
-        /// Writes the startup entry to the machine-wide Run key and the other options to the
-        /// per-user key. Any failure leaves all settings unsaved for this session.
+        /// Writes the options to the per-user key, then the startup entry to the machine-wide Run
+        /// key, which only an administrator may write; a failure there loses the startup entry alone.
         /// </summary>
         private void SaveConfig() { //New method, saves settings to registry
             RegistryKey regLoad = Registry.LocalMachine; ;
             RegistryKey regSave = Registry.CurrentUser;
             try {
+                regSave = regSave.OpenSubKey("SOFTWARE\\AltaLia\\Quotes", true);
+                regSave.SetValue("LoadFile", quotesFilename, RegistryValueKind.String);
+                regSave.SetValue("ShowOnResume", showWhenResumingToolStripMenuItem.Checked.ToString(), RegistryValueKind.String);
+                regSave.SetValue("OnTop", alwaysOnTopToolStripMenuItem.Checked.ToString(), RegistryValueKind.String);
                 regLoad = regLoad.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                 if (startWithWindowsToolStripMenuItem.Checked) {
                     Microsoft.Win32.RegistryKey lm = Microsoft.Win32.Registry.LocalMachine;
@@ -696,15 +700,12 @@ namespace Quotes {
                     // The startup command is built from the install folder recorded under the
                     // machine-wide Quotes key, plus the executable name.
                     string temppath = lm.GetValue("Install_Dir").ToString();
+                    lm.Close();
                     regLoad.SetValue("Quotes", temppath + "\\Quotes.exe", RegistryValueKind.String);
                 } else {
                     // The false argument keeps removal quiet when no startup entry exists yet.
                     regLoad.DeleteValue("Quotes", false);
                 }
-                regSave = regSave.OpenSubKey("SOFTWARE\\AltaLia\\Quotes", true);
-                regSave.SetValue("LoadFile", quotesFilename, RegistryValueKind.String);
-                regSave.SetValue("ShowOnResume", showWhenResumingToolStripMenuItem.Checked.ToString(), RegistryValueKind.String);
-                regSave.SetValue("OnTop", alwaysOnTopToolStripMenuItem.Checked.ToString(), RegistryValueKind.String);
             } catch {
                 MessageBox.Show("Quotes was unable to save the settings to the Windows registry for an " +
                     "unknown reason.\nSettings changed since the program was started will be lost.", "Quotes Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -758,8 +759,8 @@ namespace Quotes {
         private void addAQuoteToolStripMenuItem_Click(object sender, EventArgs e) {
             AddQuote quoteEdit = new AddQuote();
             try {
-                DialogResult result = quoteEdit.ShowDialog();
                 quoteEdit.TopMost = alwaysOnTopToolStripMenuItem.Checked;
+                DialogResult result = quoteEdit.ShowDialog();
                 if (result != DialogResult.Cancel) {
                     string quote = quoteEdit.GetQuote();
                     string author = quoteEdit.GetAuthor();
@@ -776,7 +777,7 @@ namespace Quotes {
                     saveQuotesStripMenuItem.Enabled = true;
                     saveAsToolStripMenuItem.Enabled = true;
                     modifyToolStripMenuItem.Enabled = false;
-                    mergeToolStripMenuItem.Enabled = false;
+                    mergeToolStripMenuItem.Enabled = true;
                     this.Visible = true;
                     ShowInTaskbar = true;
                     WindowState = FormWindowState.Normal;
@@ -814,8 +815,9 @@ namespace Quotes {
 
             } else {
                 try {
-                    myQuotes = new QuoteLib.QuoteDB(1000);
-                    myQuotes.SaveXml(fileDialog.FileName);
+                    QuoteLib.QuoteDB newQuotes = new QuoteLib.QuoteDB(1000);
+                    newQuotes.SaveXml(fileDialog.FileName);
+                    myQuotes = newQuotes;
                     quotesFilename = fileDialog.FileName;
                     UpdateForm();
                 } catch {
@@ -924,8 +926,8 @@ namespace Quotes {
                 // Strips the 11-character "Quote From " prefix that UpdateForm puts in front of
                 // the category, so only the category name goes to the edit form.
                 modQuote.SetSet(SetBox.Text.Substring(11));
-                DialogResult result = modQuote.ShowDialog();
                 modQuote.TopMost = alwaysOnTopToolStripMenuItem.Checked;
+                DialogResult result = modQuote.ShowDialog();
                 if (result != DialogResult.Cancel) {
                     // The edited values replace the current quote inside the collection. The
                     // returned quote is then shown without picking a new random one.
@@ -959,7 +961,7 @@ namespace Quotes {
             if (changeQuoteAfterDelayToolStripMenuItem.Checked &&
                 DateTime.Now.Minute == minuteDelay &&
                 DateTime.Now.Second >= secondDelay) {
-                myQuote = myQuotes.RandomSelect();
+                if (myQuotes != null) myQuote = myQuotes.RandomSelect();
                 UpdateForm();
                 // Re-arms from the current time so the next pop-up is a full delay after this one.
                 minuteDelay = DateTime.Now.Minute + delayTime;
@@ -985,8 +987,8 @@ namespace Quotes {
             //Handle enabling the timer event
             if (changeQuoteAfterDelayToolStripMenuItem.Checked){
                 ChangeQuoteDelay myQuoteDelay = new ChangeQuoteDelay();
-                DialogResult result = myQuoteDelay.ShowDialog();
                 myQuoteDelay.TopMost = alwaysOnTopToolStripMenuItem.Checked;
+                DialogResult result = myQuoteDelay.ShowDialog();
                 if (result != DialogResult.Cancel) {
                     // The delay is taken as whole minutes and combined with the current minute.
                     // The wrap below subtracts 60 only once, so the target stays in range only
