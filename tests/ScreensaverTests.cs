@@ -105,8 +105,17 @@ namespace Tests {
             Assert.Equal("Invalid Command Line Argument: Invalid command line argument :/x", ui.Seen[0]);
         }
 
-        [Fact]
-        public void TheBuiltScreensaverKeepsDrawingUntilItIsEnded() {
+        [Theory]
+        [InlineData(0)]
+        [InlineData(47)] // a panel that leaves the 1024-pixel screen 20 pixels of room
+        public void TheBuiltScreensaverKeepsDrawingUntilItIsEnded(int lines) {
+            if (lines > 0) {
+                string file = Path.GetTempFileName();
+                QuoteLib.QuoteDB db = new QuoteLib.QuoteDB(1);
+                db.AddQuote("Set", "Author", "A tall quote" + new string('\n', lines));
+                db.SaveXml(file);
+                WriteSettings("50", "15", file);
+            }
             string config = Path.GetFileName(Path.GetDirectoryName(Ui.Dir));
             ProcessStartInfo start = new ProcessStartInfo("mono", "QuotesScreensaver.exe /s");
             start.WorkingDirectory = Path.GetFullPath(Path.Combine(Ui.Dir, "../../../../002_QuotesScreensaver/bin", config, "net48"));

@@ -145,13 +145,13 @@ namespace QuotesScreensaver
                 RegistryKey settingsKey = Registry.CurrentUser;
                 settingsKey = settingsKey.OpenSubKey("SOFTWARE\\AltaLia\\QuotesScreensaver", false);
 
-                String noOfBoxesKey    = settingsKey.GetValue("noOfBoxes", null).ToString();
+                String noOfBoxesKey    = (String)settingsKey.GetValue("noOfBoxes", null);
                 if (noOfBoxesKey != null)
                 {
                     noOfBoxes = (Int32.Parse(noOfBoxesKey));
                     Console.WriteLine(noOfBoxes);
                 }
-                String delayTimeKey    = settingsKey.GetValue("DelayTime", null).ToString();
+                String delayTimeKey    = (String)settingsKey.GetValue("DelayTime", null);
                 if (delayTimeKey != null)
                 {
                     delayTime = (Int32.Parse(delayTimeKey));
@@ -214,6 +214,9 @@ namespace QuotesScreensaver
             // Layout is recomputed only when a new quote arrives. A line breaks at a newline or at
             // the first space after 70 characters, and lines are 20 pixels apart.
             if(anotherQuote){
+                // Cleared before myQuote is read, so a quote that the timer swaps in meanwhile
+                // raises the flag again and is laid out on the next frame.
+                anotherQuote = false;
                 currentQuote = myQuote;
                 if(currentQuote == null) {
                     currentQuote = new Quote("This quotes file is empty, please select another file from the " +
@@ -254,13 +257,12 @@ namespace QuotesScreensaver
                 yQuoteSize = yLines + 10;
 
                 // The panel is placed at random but kept on screen. For example, with a height of
-                // 1080 and yQuoteSize 110, yQuote falls between 30 and 959. A panel taller or
-                // wider than the screen falls back to a small fixed range.
-                if(_winHeight - yQuoteSize - 10 > 0) yQuote = s.Next(30, _winHeight - yQuoteSize - 10);
+                // 1080 and yQuoteSize 110, yQuote falls between 30 and 959. A panel that leaves
+                // no room for that range falls back to a small fixed one.
+                if(_winHeight - yQuoteSize - 10 >= 30) yQuote = s.Next(30, _winHeight - yQuoteSize - 10);
                 else yQuote = s.Next(25, 30);
-                if(_winWidth - xQuoteSize - 10 > 0) xQuote = s.Next(20, _winWidth - xQuoteSize - 10);
+                if(_winWidth - xQuoteSize - 10 >= 20) xQuote = s.Next(20, _winWidth - xQuoteSize - 10);
                 else xQuote = s.Next(15, 20);
-                anotherQuote = false;
             }
             
             Tao.OpenGl.Gl.glColor3f(0, 0, 0);

@@ -38,9 +38,8 @@ namespace QuotesScreensaver
             // Required for Windows Form Designer support
             //
             InitializeComponent();
-            // On any read failure the defaults 50 boxes and 15 seconds are written, but the
-            // controls show 25 and 10. The registry keeps the written values until Save is
-            // clicked.
+            // On any read failure the defaults 50 boxes and 15 seconds are written and shown.
+            // The registry keeps the written values until Save is clicked.
             try
             {
                 RegistryKey settingsKey = Registry.CurrentUser;
@@ -56,7 +55,7 @@ namespace QuotesScreensaver
                     else selectedFile.Text = quotesFilename;
                 }
 
-                String delayTimeKey    = settingsKey.GetValue("DelayTime", null).ToString();
+                String delayTimeKey    = (String)settingsKey.GetValue("DelayTime", null);
                 if (delayTimeKey != null)
                 {
                     // Setting a NumericUpDown Value outside its Minimum or Maximum throws, which
@@ -64,7 +63,7 @@ namespace QuotesScreensaver
                     delayTime.Value = (Int32.Parse(delayTimeKey));
                 }
 
-                String noOfBoxesKey    = settingsKey.GetValue("noOfBoxes", null).ToString();
+                String noOfBoxesKey    = (String)settingsKey.GetValue("noOfBoxes", null);
                 if (noOfBoxesKey != null)
                 {
                     noOfBoxes.Value = (Int32.Parse(noOfBoxesKey));
@@ -83,8 +82,8 @@ namespace QuotesScreensaver
                 quotesFilename = "QuotesScreensaver.xml";
                 if(quotesFilename.Length > 40) selectedFile.Text = "..." +quotesFilename.Substring(quotesFilename.Length-40);
                 else selectedFile.Text = quotesFilename;
-                delayTime.Value = 10;
-                noOfBoxes.Value = 25;
+                delayTime.Value = 15;
+                noOfBoxes.Value = 50;
 
             }
         }

@@ -13,7 +13,8 @@ namespace QuotesScreensaver
             {
                 // Only the first two characters are matched, so an argument such as "/c:1234" with
                 // a trailing window handle is treated as "/c".
-                string arg = (args[0].ToLower(CultureInfo.InvariantCulture)).Trim().Substring(0, 2);
+                string arg = (args[0].ToLower(CultureInfo.InvariantCulture)).Trim();
+                if (arg.Length > 2) arg = arg.Substring(0, 2);
                 switch (arg)
                 {
                     case "/c":
