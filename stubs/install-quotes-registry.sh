@@ -5,7 +5,7 @@
 # writes Install_Dir as the folder of the built Quotes.exe (or the folder given as $1), in the
 # registry that MONO_REGISTRY_PATH points at (Mono's default: /etc/mono/registry).
 set -e
-dir=$(cd "${1:-$(dirname "$0")/../003_Quotes/bin/Release/net48}" && pwd)
+dir=$(cd "${1:-$(dirname "$0")/../Quotes/bin/Release/net48}" && pwd)
 software="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software"
 mkdir -p "$software/microsoft/windows/currentversion/run" "$software/altalia/quotes"
 printf '<values>\n<value name="Install_Dir"\ntype="string">%s</value>\n</values>\n' "$dir" \

@@ -118,7 +118,7 @@ namespace Tests {
             }
             string config = Path.GetFileName(Path.GetDirectoryName(Ui.Dir));
             ProcessStartInfo start = new ProcessStartInfo("mono", "QuotesScreensaver.exe /s");
-            start.WorkingDirectory = Path.GetFullPath(Path.Combine(Ui.Dir, "../../../../002_QuotesScreensaver/bin", config, "net48"));
+            start.WorkingDirectory = Path.GetFullPath(Path.Combine(Ui.Dir, "../../../../QuotesScreensaver/bin", config, "net48"));
             start.UseShellExecute = false;
             start.RedirectStandardError = true;
             Process saver = Process.Start(start);
