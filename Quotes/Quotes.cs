@@ -686,7 +686,7 @@ namespace Quotes {
         /// key, which only an administrator may write; a failure there loses the startup entry alone.
         /// </summary>
         private void SaveConfig() { //New method, saves settings to registry
-            RegistryKey regLoad = Registry.LocalMachine; ;
+            RegistryKey regLoad = Registry.LocalMachine;
             RegistryKey regSave = Registry.CurrentUser;
             try {
                 regSave = regSave.OpenSubKey("SOFTWARE\\AltaLia\\Quotes", true);
